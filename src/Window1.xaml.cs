@@ -734,6 +734,11 @@ namespace BezierCurve
             if (ret_point_index < 0) {
                 return ret_point_index;
             }
+            // ComputeDenseCurvePoints may hand the samples back reversed. The control points it
+            // copies in at every EXTREAM_DENSE_SAMPLE_RATE-th sample tell which order came back.
+            if ((denseCurvePoints[0] != points[0]) || (denseCurvePoints[EXTREAM_DENSE_SAMPLE_RATE] != points[1])) {
+                ret_point_index = denseCurvePoints.Length - 1 - ret_point_index;
+            }
             // Integer division maps a sample to its segment: sample 250 lies in segment 2, between
             // points[2] and points[3].
             return ret_point_index / EXTREAM_DENSE_SAMPLE_RATE;
@@ -768,6 +773,7 @@ namespace BezierCurve
 
                     // while the new point insert in [insert_index+1, insert_index+2], drag it as mouse travels
                     point_sel_index = insert_index + 1;
+                    mouse_left_mouse_drag = true;
                 }
             }
             else if (System.Windows.Forms.Control.ModifierKeys == System.Windows.Forms.Keys.Shift)
