@@ -234,7 +234,8 @@ namespace BezierCurve
             List<Point> tmpPoints = new List<Point>();
             for (int i = 0; i < curvePoints.Length; ++i)
             {
-                tmpPoints.Add(curvePoints[i]);
+                // Stored relative to the origin, like every other entry in points.
+                tmpPoints.Add(new Point(curvePoints[i].X - axis_points[0].X, curvePoints[i].Y - axis_points[0].Y));
             }
             return tmpPoints;
         }
@@ -665,7 +666,7 @@ namespace BezierCurve
 
         private void cbxCurve_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            ReGenPoints();
+            ReGenPoints2();
         }
 
         /// <summary>
@@ -1209,15 +1210,16 @@ namespace BezierCurve
                         // with temporary array only, success read the data into the vectors
                         if (words.Length >= 2) // at least one point has been read
                         {
-                            // Old points are cleared before parsing. If a value fails to parse,
-                            // the catch below reports it and points keeps the entries added before
-                            // the failure.
-                            points.Clear();
+                            // Parsed into read_points first. If a value fails to parse, the catch
+                            // below reports it and points keeps the curve it had.
+                            List<Point> read_points = new List<Point>();
                             int ibound = words.Length / 2;
                             for (int i = 0; i < ibound; i++)
                             {
-                                points.Add(new Point(double.Parse(words[i * 2]) / save_scale_x, -double.Parse(words[i * 2 + 1]) / save_scale_y));
+                                read_points.Add(new Point(double.Parse(words[i * 2]) / save_scale_x, -double.Parse(words[i * 2 + 1]) / save_scale_y));
                             }
+                            points.Clear();
+                            points.AddRange(read_points);
                             need_to_save = false;
                         }
                         else
@@ -1303,7 +1305,8 @@ namespace BezierCurve
                 if (result == System.Windows.Forms.DialogResult.Yes)
                 {
                     SaveCurve();
-                    e.Cancel = false;
+                    // A cancelled save dialog leaves need_to_save set and keeps the window open.
+                    e.Cancel = need_to_save;
                 }
                 else if (result == System.Windows.Forms.DialogResult.No)
                 {
