@@ -539,7 +539,7 @@ namespace BezierCurve
             double DeltaAngleInRadians = 2 * Math.PI / (preset_curve_sample_num - 1);
             const double Pi = Math.PI;
             const double TwoPi = 2 * Math.PI;
-            double Pow3Pi = Math.Pow(Pi, (double)2 / 3);
+            double Pow3Pi = Math.Pow(Pi, 2.0 / 3);
 
             for (int i = 0; i < preset_curve_sample_num; ++i)
             {
@@ -682,8 +682,7 @@ namespace BezierCurve
             int point_count = points.Count;
             for (int i = 0; i < point_count; ++i)
             {
-                Point currentPoint = points[i];
-                double dt = Math.Abs(currentPoint.X + axis_points[0].X - x) + Math.Abs(points[i].Y + axis_points[0].Y - y);
+                double dt = Math.Abs(points[i].X + axis_points[0].X - x) + Math.Abs(points[i].Y + axis_points[0].Y - y);
                 if (dt < min_dt) {
                     min_dt = dt;
                     min_index = i;
@@ -879,9 +878,9 @@ namespace BezierCurve
                 Point[] tmppoints = ComputeDenseCurvePoints(this.PointSampleCount);
                 // Densities of 100 %, 75 %, 50 % and 25 % of PointSampleCount, truncated and kept
                 // at least 1: a count of 10 gives 10, 7, 5 and 2.
-                Point[] tmppoints2 = ComputeDenseCurvePoints(Math.Max((int)((double)this.PointSampleCount * 0.75), 1));
-                Point[] tmppoints3 = ComputeDenseCurvePoints(Math.Max((int)((double)this.PointSampleCount * 0.50), 1));
-                Point[] tmppoints4 = ComputeDenseCurvePoints(Math.Max((int)((double)this.PointSampleCount * 0.25), 1));
+                Point[] tmppoints2 = ComputeDenseCurvePoints(Math.Max((int)(this.PointSampleCount * 0.75), 1));
+                Point[] tmppoints3 = ComputeDenseCurvePoints(Math.Max((int)(this.PointSampleCount * 0.50), 1));
+                Point[] tmppoints4 = ComputeDenseCurvePoints(Math.Max((int)(this.PointSampleCount * 0.25), 1));
 
                 for (int i = 0; i < tmppoints.Length; ++i)
                 {
