@@ -543,14 +543,14 @@ namespace BezierCurve
 
             for (int i = 0; i < preset_curve_sample_num; ++i)
             {
-                double AngleInPi = i * DeltaAngleInRadians;
+                double AngleInRadians = i * DeltaAngleInRadians;
                 // At θ = 0 and 2π, BackendPart is 0 and Y is 2π * ScaleY. At θ = π, BackendPart is
                 // π^(2/3), which raised to 1.5 gives π, so Y is π * ScaleY.
-                double AngleDt = System.Math.Abs(AngleInPi - Pi);
+                double AngleDt = System.Math.Abs(AngleInRadians - Pi);
                 AngleDt = Math.Pow(AngleDt, 2.0 / 3);
                 double BackendPart = Pow3Pi - AngleDt;
 
-                ret[i] = new Point(ScaleX * AngleInPi, ScaleY * (TwoPi - Math.Pow(BackendPart, 1.5)));
+                ret[i] = new Point(ScaleX * AngleInRadians, ScaleY * (TwoPi - Math.Pow(BackendPart, 1.5)));
             }
 
             axis_points[0].X = ScaleX * Math.PI;
