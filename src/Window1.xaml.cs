@@ -829,7 +829,7 @@ namespace BezierCurve
                 // and the origin moves to 530.
                 double dx = 50 - loosed_min_x;
                 // All five axis points move together, keeping both axes centered on the origin.
-                for (int i = 0; i < 5; ++i)
+                for (int i = 0; i < axis_points.Length; ++i)
                 {
                     axis_points[i].X += dx;
                 }
@@ -837,7 +837,7 @@ namespace BezierCurve
             if (loosed_min_y < 50)
             {
                 double dy = 50 - loosed_min_y;
-                for (int i = 0; i < 5; ++i)
+                for (int i = 0; i < axis_points.Length; ++i)
                 {
                     axis_points[i].Y += dy;
                 }
